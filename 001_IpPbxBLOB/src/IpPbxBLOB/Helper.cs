@@ -52,11 +52,11 @@ namespace IpPbxBLOB
         {
             if (((m_PhoneSettingsBlob != null)))
             {
-                // dp runs only on a non-null block and always before free, so the block is still
-                // valid while dp works on it.
-                Module1.dp(m_PhoneSettingsBlob, 1);
+                // DeleteAttributes runs only on a non-null block and always before free, so the
+                // block is still valid while DeleteAttributes works on it.
+                NativeBlob.DeleteAttributes(m_PhoneSettingsBlob, 1);
             }
-            Module1.free(m_PhoneSettingsBlob);
+            NativeBlob.free(m_PhoneSettingsBlob);
 
         }
         #endregion Dtor Method from InfiPhoneLib.cs

@@ -102,10 +102,36 @@ namespace IpPbxBLOB
         public int m_iCallerListState;
         
         /// <summary>
-        /// Copy constructor that delegates to op_Assign. Passing this object itself copies nothing.
+        /// Allocates a fresh record. Every array starts empty and every string as "".
         /// </summary>
-        public UserSettings(UserSettings objother)
+        public unsafe UserSettings()
         {
+            this.m_Blob = NativeBlob.NewAttributes();
+            this.m_LineKeySettings = new CLineKeySetting[0];
+            this.m_NameKeySettings = new CNameKeySetting[0];
+            this.m_RedirectionHistoryArray = new CHistoryEntry[0];
+            this.m_UrlKeySettings = new CUrlSetting[0];
+            this.m_HotkeySettings = new HotKeyStruct[0];
+            this.m_PhoneSettings = new CPhoneSettings[0];
+            this.m_SpecialRelation = new CSpecialRelation[0];
+            this.m_RingingSoundArray = new CRingingSoundSetting[0];
+            this.m_sDefaultForwardImmediatelyDialNumber = "";
+            this.m_sTemporaryForwardImmediatelyDialNumber = "";
+            this.m_sForwardDelayedDialnumber = "";
+            this.m_sForwardOnBusyDialnumber = "";
+            this.m_szRecordedCallsFolder = "";
+            this.m_szSkinName = "";
+            this.m_szRingingSoundInternal = "";
+            this.m_szRingingSoundExternal = "";
+        }
+
+        /// <summary>
+        /// Copy constructor that allocates its own record and delegates to op_Assign. Passing this
+        /// object itself copies nothing.
+        /// </summary>
+        public unsafe UserSettings(UserSettings objother)
+        {
+            this.m_Blob = NativeBlob.NewAttributes();
             if ((object)this != (object)objother)
             {
                 this.op_Assign(objother);
@@ -212,6 +238,8 @@ namespace IpPbxBLOB
             this.m_szSkinName = objother.m_szSkinName;
             this.m_szRingingSoundInternal = objother.m_szRingingSoundInternal;
             this.m_szRingingSoundExternal = objother.m_szRingingSoundExternal;
+            this.m_LatestCallerTimeStamp = objother.m_LatestCallerTimeStamp;
+            this.m_LatestCallbackRequestTimeStamp = objother.m_LatestCallbackRequestTimeStamp;
             bool ret = true;
             return ret;
         }
@@ -1042,6 +1070,26 @@ namespace IpPbxBLOB
             *(int*)(blob + 320) = this.m_LatestCallbackRequestTimeStamp.Second;
         }
         
+        /// <summary>
+        /// Replaces the record with a user's configuration data and loads the fields from it. Data
+        /// that end early or give a negative count are refused with an InvalidDataException.
+        /// </summary>
+        public unsafe void SetBLOB(byte[] blob)
+        {
+            NativeBlob.FromBytes(this.m_Blob, blob);
+            this.LoadSettings();
+        }
+
+        /// <summary>
+        /// Writes the fields into the record and returns its byte form, the user's configuration
+        /// data.
+        /// </summary>
+        public unsafe byte[] GetBLOB()
+        {
+            this.SaveSettings();
+            return NativeBlob.ToBytes(this.m_Blob);
+        }
+
         /// <summary>
         /// Calls SaveSettings first, so the reported size reflects the current managed fields. As a
         /// side effect, the native record is overwritten with them.
