@@ -151,7 +151,15 @@ namespace SpeedDialAssistent
 		/// </summary>
 		private void OpenWebsite(string url)
 		{
-			Process.Start(url);
+			try
+			{
+				Process.Start(url);
+			}
+			catch (Win32Exception)
+			{
+				// Mono's shell execute does not hand an address to the desktop's opener.
+				Process.Start("xdg-open", url);
+			}
 		}
 
 		/// <summary>
