@@ -26,10 +26,10 @@ namespace SWConfigDataClientLib.Proxies.Users
         /// </summary>
         public void ExecuteNameFilter(string nameFilter, OrderByList orderBy)
         {
-            m_Manager.SignIn();
+            XDocument server = m_Manager.SignIn().Document;
             Regex like = new Regex("^" + Regex.Escape(nameFilter).Replace("%", ".*").Replace("_", ".") + "$", RegexOptions.IgnoreCase);
             PrimaryCollection = new UserEntryCollection();
-            foreach (XElement user in LibManager.Load(m_Manager.ServerFile).Root.Elements("User"))
+            foreach (XElement user in server.Root.Elements("User"))
             {
                 if (like.IsMatch((string)user.Attribute("Name")))
                     PrimaryCollection.Add(new UserEntry(m_Manager.ServerFile, user));

@@ -61,11 +61,16 @@ namespace IpPbxBLOB
         private static int s_LastHandle;
         private static readonly IntPtr s_Empty = Alloc(2);
 
+        private static int SlotSize(char c)
+        {
+            return char.IsUpper(c) ? 20 : 4;
+        }
+
         private static int SizeOf(string layout)
         {
             int size = 0;
             foreach (char c in layout)
-                size += char.IsUpper(c) ? 20 : 4;
+                size += SlotSize(c);
             return size;
         }
 
@@ -140,7 +145,7 @@ namespace IpPbxBLOB
                 {
                     Resize((int*)p, 0, c);
                 }
-                p += char.IsUpper(c) ? 20 : 4;
+                p += SlotSize(c);
             }
         }
 
@@ -261,7 +266,7 @@ namespace IpPbxBLOB
                     for (int i = 0; i < count; i++)
                         Write(writer, (byte*)At((int*)p, i, c), Entries[c]);
                 }
-                p += char.IsUpper(c) ? 20 : 4;
+                p += SlotSize(c);
             }
         }
 
@@ -298,7 +303,7 @@ namespace IpPbxBLOB
                     for (int i = 0; i < count; i++)
                         Read(reader, (byte*)At((int*)p, i, c), Entries[c]);
                 }
-                p += char.IsUpper(c) ? 20 : 4;
+                p += SlotSize(c);
             }
         }
 
