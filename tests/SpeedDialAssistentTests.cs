@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -206,9 +207,23 @@ public class SpeedDialAssistentTests : IDisposable
         worker.Next();
         Control<Button>("btnStartProcess").PerformClick();
         worker.Go.Release();
-        worker.Next();
+        StringWriter log = new StringWriter();
+        TraceListener listener = new TextWriterTraceListener(log);
+        Trace.Listeners.Add(listener);
+        bool boxShown = false;
+        using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 5000 })
+        {
+            // A message box would block the completion: close it after a while and fail.
+            timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f != m_Form).ToList().ForEach(f => { boxShown = true; f.Close(); });
+            timer.Start();
+            worker.Next()();
+        }
+        Trace.Listeners.Remove(listener);
         worker.Go.Release();
 
+        Assert.False(boxShown, "the completion showed a message box");
+        Assert.Equal("Start Process", Control<Button>("btnStartProcess").Text);
+        Assert.Contains("Process aborted by user.", log.ToString());
         Assert.Equal(SourceNameKeys, NameKeys(CDSlib.GetUserBlob(Entry("Emma Destination"))));
         Assert.Equal(new[] { "Old key=999" }, NameKeys(CDSlib.GetUserBlob(Entry("Dave Destination"))));
     }

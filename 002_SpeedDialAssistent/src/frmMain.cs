@@ -451,7 +451,8 @@ namespace SpeedDialAssistent
 					if (_SpeedDialWorker.CancellationPending)
 					{
 						// Stopping only skips the remaining users. Users already written keep
-						// their new speed dials, and e.Result is still set to true below.
+						// their new speed dials, and the completion reports the abort.
+						e.Cancel = true;
 						break;
 					}
 
@@ -497,9 +498,8 @@ namespace SpeedDialAssistent
 			// The controls are restored first, so the form is usable again whatever the outcome.
 			SetControlsAfterCopyProcess();
 
-			// DoWork never sets e.Cancel, so e.Cancelled stays false after a stop.
-			// CancellationPending is what detects the abort. It is checked before e.Result,
-			// because a stopped loop still reports true.
+			// DoWork sets e.Cancel when it stops on a user's request, so e.Cancelled tells of
+			// the abort. It is checked before e.Result, which can't be read after a cancel.
 			if (_SpeedDialWorker.CancellationPending || e.Cancelled)
 			{
 				_Log.TraceWarning("WorkerComplete", "Process aborted by user.");
