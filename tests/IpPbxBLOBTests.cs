@@ -71,6 +71,10 @@ public class IpPbxBLOBTests
 
         // A copy encodes the same bytes.
         Assert.Equal(blob, new UserSettings(original).GetBLOB());
+
+        // IDisposable allows a second Dispose; it must not release the record again.
+        original.Dispose();
+        original.Dispose();
     }
 
     [Fact]
@@ -135,13 +139,14 @@ public class IpPbxBLOBTests
         CLineKeySetting lineKey = new CLineKeySetting { Title = "Line 1", DefaultLine = 1 };
         CLineKeySetting lineCopy = new CLineKeySetting(lineKey);
         Assert.Equal("Line 1", lineCopy.Title);
-        Assert.Equal(0, lineCopy.DefaultLine);
+        Assert.Equal(1, lineCopy.DefaultLine);
 
         CPhoneSettings phone = new CPhoneSettings { PhoneType = "Desk" };
         phone.SetProgKeyNumber(2);
         CPhoneSettings phoneCopy = new CPhoneSettings(phone);
         Assert.Equal("Desk", phoneCopy.PhoneType);
-        Assert.Same(phone.m_ProgKeySettings, phoneCopy.m_ProgKeySettings);
+        phoneCopy.m_ProgKeySettings[1].Mapping = 9;
+        Assert.Equal(0, phone.m_ProgKeySettings[1].Mapping);
 
         HotKeyStruct hotKey = new HotKeyStruct { Key = 65, Dirty = true };
         HotKeyStruct hotKeyCopy = new HotKeyStruct(hotKey);

@@ -40,10 +40,6 @@ public class CLineKeySetting : IDisposable
         Title = "";
     }
 
-    /// <summary>
-    /// DefaultLine is not among the copied fields, so a copy always keeps DefaultLine at 0,
-    /// whatever the source holds.
-    /// </summary>
     public bool op_Assign(CLineKeySetting objother)
     {
         bool b;
@@ -59,6 +55,7 @@ public class CLineKeySetting : IDisposable
             EnableWrapUpTime = objother.EnableWrapUpTime;
             WrapUpTimeout = objother.WrapUpTimeout;
             LineDisabled = objother.LineDisabled;
+            DefaultLine = objother.DefaultLine;
             b = true;
         }
         else

@@ -72,10 +72,14 @@ public class CPhoneSettings : IDisposable
             SelfLabelingFlags = objother.SelfLabelingFlags;
             try
             {
-                // The new array is replaced at once by the source's array, so after the copy both
-                // instances share one array and the same key objects.
+                // Each key is copied into a new array, so the copy shares no key with the source;
+                // empty (null) slots stay empty.
                 m_ProgKeySettings = new CProgKeySetting[objother.m_ProgKeySettings.Length];
-                m_ProgKeySettings = objother.m_ProgKeySettings;
+                for (int i = 0; i < m_ProgKeySettings.Length; i = i + 1)
+                    if (objother.m_ProgKeySettings[i] != null)
+                    {
+                        m_ProgKeySettings[i] = new CProgKeySetting(objother.m_ProgKeySettings[i]);
+                    }
             }
             catch (Exception t)
             {

@@ -256,6 +256,7 @@ namespace IpPbxBLOB
                 NativeBlob.DeleteAttributes(temp, 1u);
             }
             NativeBlob.free((void*)this.m_Blob);
+            this.m_Blob = null;
         }
         
         /// <summary>
