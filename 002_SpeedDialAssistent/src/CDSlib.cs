@@ -71,8 +71,8 @@ namespace SpeedDialAssistent
         }
 
         /// <summary>
-        /// Any failure here is only logged. The constructor still returns, and later calls may find
-        /// members unset.
+        /// Any failure here is only logged. The constructor still returns, and the manager is
+        /// dropped, so later calls stop in CheckLibManager.
         /// </summary>
         private void Init()
         {
@@ -111,12 +111,13 @@ namespace SpeedDialAssistent
             catch (Exception e)
             {
                 _Log.TraceException(e, true);
+                _LibManager = null;
             }
         }
 
         /// <summary>
         /// Throws instead of returning, so every public instance method stops before touching the
-        /// service when setup did not get as far as creating the manager.
+        /// service when setup failed.
         /// </summary>
         private void CheckLibManager(string methodName)
         {
