@@ -34,9 +34,7 @@ public class CPhoneSettings : IDisposable
         RingingToneInternal = 0;
         VolumeOfHandsfreeSpeaker = 0;
         VolumeOfHandsfreeMicrophone = 0;
-        // VolumeOfHandsetSpeaker is not set here and so keeps the int default of 0, the same value
-        // the other fields get.
-        VolumeOfHandsfreeSpeaker = 0;
+        VolumeOfHandsetSpeaker = 0;
         VolumeOfHeadsetSpeaker = 0;    
         VolumeOfRingingToneInternal = 0;
         VolumeOfRingingToneExternal = 0;
@@ -53,8 +51,7 @@ public class CPhoneSettings : IDisposable
     public bool op_Assign(CPhoneSettings objother)
     {
         bool b;
-        Exception e = null;
-        
+
         if (this != objother)
         {
             // NumberOfProgKeys is copied as a number and is not checked against the array length,
@@ -81,9 +78,8 @@ public class CPhoneSettings : IDisposable
                         m_ProgKeySettings[i] = new CProgKeySetting(objother.m_ProgKeySettings[i]);
                     }
             }
-            catch (Exception t)
+            catch (Exception e)
             {
-                e = t;
                 // Only the text before the formatting argument is printed, because the format
                 // string has no placeholder for e.Message.
                 Console.WriteLine("Unable to allocate Memory for CProgKeySettings", e.Message);

@@ -50,7 +50,7 @@ namespace IpPbxBLOB
         #region Dtor Method from InfiPhoneLib.cs
         unsafe private void ReleasePhoneSettingsBlob()
         {
-            if (((m_PhoneSettingsBlob != null)))
+            if (m_PhoneSettingsBlob != null)
             {
                 // DeleteAttributes runs only on a non-null block and always before free, so the
                 // block is still valid while DeleteAttributes works on it.
@@ -66,11 +66,9 @@ namespace IpPbxBLOB
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
         [System.Runtime.CompilerServices.SpecialName]
-        public unsafe bool op_Assign(IpPbxBLOB.Helper objother)
+        public bool op_Assign(IpPbxBLOB.Helper objother)
         {
-            bool RetVal = true;
-
-            return (RetVal);
+            return true;
         }
 
         #endregion Other Methods from InfiPhoneLib.cs
@@ -82,7 +80,7 @@ namespace IpPbxBLOB
         /// </summary>
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (( disposing ))
+            if (disposing)
             {
                 this.ReleasePhoneSettingsBlob();
             }

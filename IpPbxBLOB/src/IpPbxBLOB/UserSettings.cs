@@ -132,7 +132,7 @@ namespace IpPbxBLOB
         public unsafe UserSettings(UserSettings objother)
         {
             this.m_Blob = NativeBlob.NewAttributes();
-            if ((object)this != (object)objother)
+            if (this != objother)
             {
                 this.op_Assign(objother);
             }
@@ -240,8 +240,7 @@ namespace IpPbxBLOB
             this.m_szRingingSoundExternal = objother.m_szRingingSoundExternal;
             this.m_LatestCallerTimeStamp = objother.m_LatestCallerTimeStamp;
             this.m_LatestCallbackRequestTimeStamp = objother.m_LatestCallbackRequestTimeStamp;
-            bool ret = true;
-            return ret;
+            return true;
         }
         
         /// <summary>
@@ -250,12 +249,11 @@ namespace IpPbxBLOB
         /// </summary>
         private unsafe void ReleaseBlob()
         {
-            SClPrivateUserAttributes* temp = this.m_Blob;
-            if (temp != null)
+            if (this.m_Blob != null)
             {
-                NativeBlob.DeleteAttributes(temp, 1u);
+                NativeBlob.DeleteAttributes(this.m_Blob, 1u);
             }
-            NativeBlob.free((void*)this.m_Blob);
+            NativeBlob.free(this.m_Blob);
             this.m_Blob = null;
         }
         
@@ -266,14 +264,11 @@ namespace IpPbxBLOB
         /// </summary>
         private unsafe string Convertwchar_tToString(char* s)
         {
-            string ret = null;
             if (s == null)
             {
                 throw new Exception("You need to pass a non-null __wchar_t*");
             }
-            ret = new string(s);
-            string result = ret;
-            return result;
+            return new string(s);
         }
         
         /// <summary>
@@ -284,8 +279,6 @@ namespace IpPbxBLOB
         private int SetLineKeyNumber(int LineKeyNumber)
         {
             int count = -1;
-            int oldcount = 0;
-            oldcount = this.m_LineKeySettings.Length;
             if (LineKeyNumber >= 0)
             {
                 this.m_LineKeySettings = new CLineKeySetting[LineKeyNumber];
@@ -296,8 +289,7 @@ namespace IpPbxBLOB
                 count = LineKeyNumber;
                 this.m_iNumberOfLineKeys = count;
             }
-            int result = count;
-            return result;
+            return count;
         }
         
         /// <summary>
@@ -316,8 +308,7 @@ namespace IpPbxBLOB
                 count = UrlKeyNumber;
                 this.m_iNumberOfUrlKeys = count;
             }
-            int result = count;
-            return result;
+            return count;
         }
         
         /// <summary>
@@ -337,8 +328,7 @@ namespace IpPbxBLOB
                 count = HotkeyNumber;
                 this.m_iNumberOfHotkeys = count;
             }
-            int result = count;
-            return result;
+            return count;
         }
         
         /// <summary>
@@ -358,8 +348,7 @@ namespace IpPbxBLOB
             }
             count = NameKeyNumber;
             this.m_iNumberOfNameKeys = count;
-            int result = count;
-            return result;
+            return count;
         }
         
         /// <summary>
@@ -368,8 +357,6 @@ namespace IpPbxBLOB
         private int SetPhoneSettingsNumber(int PhoneSettingsNumber)
         {
             int count = -1;
-            int oldcount = 0;
-            oldcount = this.m_PhoneSettings.Length;
             if (PhoneSettingsNumber >= 0)
             {
                 this.m_PhoneSettings = new CPhoneSettings[PhoneSettingsNumber];
@@ -380,8 +367,7 @@ namespace IpPbxBLOB
                 count = PhoneSettingsNumber;
                 this.m_iNumberOfPhoneSettings = count;
             }
-            int result = count;
-            return result;
+            return count;
         }
         
         /// <summary>
@@ -401,8 +387,7 @@ namespace IpPbxBLOB
                 count = nRedirectionHistoryNumber;
                 this.m_iNumberOfRedirectionKeys = count;
             }
-            int result = count;
-            return result;
+            return count;
         }
         
         /// <summary>
@@ -421,8 +406,7 @@ namespace IpPbxBLOB
                 count = nRingingSoundSettingsNumber;
                 this.m_iNumberOfRingingSoundSettingEntries = count;
             }
-            int result = count;
-            return result;
+            return count;
         }
         
         /// <summary>
@@ -441,8 +425,7 @@ namespace IpPbxBLOB
                 count = nSpecialRelationNumber;
                 this.m_iNumberOfSpecialRelationEntries = count;
             }
-            int result = count;
-            return result;
+            return count;
         }
         
         /// <summary>
@@ -456,11 +439,9 @@ namespace IpPbxBLOB
         {
             bool differ;
             bool relevantchange;
-            CProgKeySetting temp;
+            CProgKeySetting progKey;
             string newbitmap;
-            string newUserBitmap = null;
-            newbitmap = null;
-            temp = null;
+            string newUserBitmap;
             byte* blob = (byte*)this.m_Blob;
             
             // The line key count is at 20 and the list at 24. A line key holds ExtensionOutGoing
@@ -662,16 +643,16 @@ namespace IpPbxBLOB
                 ProgKeyList* progKeys = (ProgKeyList*)(phoneSetting + 8);
                 for (int j = 0; j < *(int*)(phoneSetting + 4); j++)
                 {
-                    temp = this.m_PhoneSettings[i].m_ProgKeySettings[j];
+                    progKey = this.m_PhoneSettings[i].m_ProgKeySettings[j];
                     // Entries where either the managed slot or the native slot is null are skipped
                     // and keep their defaults.
-                    if (temp != null && NativeBlob.ProgKeyAt(progKeys, j) != null)
+                    if (progKey != null && NativeBlob.ProgKeyAt(progKeys, j) != null)
                     {
                         // Each prog key has three ints: ItspKeyCode at 0, SortOfKey at 4 and
                         // Mapping at 8.
-                        temp.ItspKeyCode = *(int*)NativeBlob.ProgKeyAt(progKeys, j);
-                        temp.SortOfKey = *(int*)((byte*)NativeBlob.ProgKeyAt(progKeys, j) + 4);
-                        temp.Mapping = *(int*)((byte*)NativeBlob.ProgKeyAt(progKeys, j) + 8);
+                        progKey.ItspKeyCode = *(int*)NativeBlob.ProgKeyAt(progKeys, j);
+                        progKey.SortOfKey = *(int*)((byte*)NativeBlob.ProgKeyAt(progKeys, j) + 4);
+                        progKey.Mapping = *(int*)((byte*)NativeBlob.ProgKeyAt(progKeys, j) + 8);
                     }
                 }
                 this.m_PhoneSettings[i].RingingToneInternal = *(int*)(phoneSetting + 28);
@@ -759,8 +740,6 @@ namespace IpPbxBLOB
                 this.m_SpecialRelation[i].RelationType = (uint)*(int*)(specialRelation + 4);
             }
             
-            DateTime dt2;
-            DateTime dt3;
             // The caller timestamp is stored as six ints: year, month, day, hour, minute and
             // second at 276 to 296. A year below 2000, or a month or day below 1, counts as unset,
             // and the field is set to DateTime.Now instead. Example: 0/0/0 gives the current time,
@@ -768,24 +747,20 @@ namespace IpPbxBLOB
             // checked here, and values outside DateTime's ranges make its constructor throw.
             if (*(int*)(blob + 276) >= 2000 && *(int*)(blob + 280) >= 1 && *(int*)(blob + 284) >= 1)
             {
-                DateTime tempdt = new DateTime(*(int*)(blob + 276), *(int*)(blob + 280), *(int*)(blob + 284), *(int*)(blob + 288), *(int*)(blob + 292), *(int*)(blob + 296));
-                this.m_LatestCallerTimeStamp = tempdt;
+                this.m_LatestCallerTimeStamp = new DateTime(*(int*)(blob + 276), *(int*)(blob + 280), *(int*)(blob + 284), *(int*)(blob + 288), *(int*)(blob + 292), *(int*)(blob + 296));
             }
             else
             {
-                dt3 = DateTime.Now;
-                this.m_LatestCallerTimeStamp = dt3;
+                this.m_LatestCallerTimeStamp = DateTime.Now;
             }
             // Same rule for the callback-request timestamp, whose six ints run from 300 to 320.
             if (*(int*)(blob + 300) >= 2000 && *(int*)(blob + 304) >= 1 && *(int*)(blob + 308) >= 1)
             {
-                DateTime tempdt2 = new DateTime(*(int*)(blob + 300), *(int*)(blob + 304), *(int*)(blob + 308), *(int*)(blob + 312), *(int*)(blob + 316), *(int*)(blob + 320));
-                this.m_LatestCallbackRequestTimeStamp = tempdt2;
+                this.m_LatestCallbackRequestTimeStamp = new DateTime(*(int*)(blob + 300), *(int*)(blob + 304), *(int*)(blob + 308), *(int*)(blob + 312), *(int*)(blob + 316), *(int*)(blob + 320));
             }
             else
             {
-                dt2 = DateTime.Now;
-                this.m_LatestCallbackRequestTimeStamp = dt2;
+                this.m_LatestCallbackRequestTimeStamp = DateTime.Now;
             }
         }
         
@@ -801,14 +776,9 @@ namespace IpPbxBLOB
             CPhoneSettings newPhoneSetting;
             CNameKeySetting newNameKeySetting;
             CLineKeySetting newLineKeySetting;
-            newLineKeySetting = null;
-            newNameKeySetting = null;
             HotKeyStruct newHotKey;
             CProgKeySetting newProgKey;
-            CUrlSetting newUrl = null;
-            newPhoneSetting = null;
-            newProgKey = null;
-            newHotKey = null;
+            CUrlSetting newUrl;
             byte* blob = (byte*)this.m_Blob;
             
             this.m_iNumberOfLineKeys = this.m_LineKeySettings.Length;
@@ -1098,8 +1068,7 @@ namespace IpPbxBLOB
         public unsafe int GetSizeOfBLOB()
         {
             this.SaveSettings();
-            int result = (int)NativeBlob.GetBlobSize(this.m_Blob);
-            return result;
+            return NativeBlob.GetBlobSize(this.m_Blob);
         }
         
         /// <summary>
