@@ -39,7 +39,7 @@ namespace SpeedDialAssistent
 
                 if (version.Version != null)
                 {
-                    title = string.Format("{0} (v{1})", title, version.Version.ToString());
+                    title = string.Format("{0} (v{1})", title, version.Version);
                 }
             }
 

@@ -367,7 +367,7 @@ namespace SpeedDialAssistent
 					throw new Exception("No destination users selected.");
 				}
 
-				UserEntry userEntry = new UserEntry();
+				UserEntry userEntry;
 
 				for (int i = 0; i < dgvDestination.Rows.Count; i++)
 				{
@@ -442,7 +442,7 @@ namespace SpeedDialAssistent
 			try
 			{
 				// calculate one percentage per user in the user collection
-				float percentage = 100F / (float)data.DestinationUserCollection.Count;
+				float percentage = 100F / data.DestinationUserCollection.Count;
 				float percentageProceeded = 0F;
 
 				for (int i = 0; i < data.DestinationUserCollection.Count; i++)
