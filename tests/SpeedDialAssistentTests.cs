@@ -18,7 +18,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The program's jobs, each against its own copy of the sample server (stubs/IpPbxServer).
+/// The user's tasks, each against its own copy of the sample server (stubs/IpPbxServer).
 /// </summary>
 public class SpeedDialAssistentTests : IDisposable
 {
